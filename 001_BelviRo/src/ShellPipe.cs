@@ -1,0 +1,12 @@
+using ShellCommon;
+
+namespace BelviRo
+{
+    public class ShellPipe : IShellPipe
+    {
+        public void refreshShell()
+        {
+            ShellForm.getInstance().reinitalizeShell();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace ShellCommon
+{
+    [ServiceContract]
+    public interface IShellPipe
+    {
+        [OperationContract]
+        void refreshShell();
+    }
+}
