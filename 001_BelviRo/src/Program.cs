@@ -25,7 +25,7 @@ namespace BelviRo
 
             //creates named pipe for inter-process communication with the shell
             ServiceHost pipeService = new ServiceHost(typeof(ShellPipe), new Uri("net.pipe://localhost/"));
-            pipeService.AddServiceEndpoint(typeof(IShellPipe), new NetNamedPipeBinding(), "ShellPipe");
+            pipeService.AddServiceEndpoint(typeof(IShellPipe), new NetNamedPipeBinding() { TransferMode = TransferMode.Streamed }, "ShellPipe");
             pipeService.Open();
 
             // Starts the ShellForm, which serves as the main thread for the application

@@ -211,7 +211,7 @@ namespace BelviRo
             //4. No change- menu item is just a label which will execute no action
             switch (menuItemConfigs[menuIndex].menuItemAction)
             {
-                case ShellAction.APPLICATION: //Execute the configured process
+                case ShellAction.EXECUTE_PROCESS: //Execute the configured process
 
                     //setup the configured process
                     Process appProcess = new Process();
@@ -229,12 +229,10 @@ namespace BelviRo
                     }
 
                     break;
-                case ShellAction.LAUNCHER: //Alert the shell to edit the launcher menu
+                case ShellAction.EDIT_LAUNCHER: //Alert the shell to edit the launcher menu
                     editLauncher.Invoke(this, null);
                     break;
-                case ShellAction.NONE: //No operation configured
-                    break;
-                case ShellAction.THEME: //Change the theme*** This feature has been deprecated for the start menu launcher
+                case ShellAction.NOT_DEFINED: //No operation configured
                     break;
                 default: //Error occurred from loading the config, shouldn't have happened
                     break;

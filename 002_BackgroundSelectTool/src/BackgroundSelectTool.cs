@@ -201,7 +201,7 @@ namespace BackgroundSelectTool
             shellConfig.backgroundConfig = backGroundConfig;
             ShellUtilities.ConfigurationFileUtils.serializeCarShellConfig(shellConfig);
             ChannelFactory<IShellPipe> pipeFactory = new ChannelFactory<IShellPipe>(
-                            new NetNamedPipeBinding(),
+                            new NetNamedPipeBinding() { TransferMode = TransferMode.Streamed },
                             new EndpointAddress("net.pipe://localhost/ShellPipe"));
             
             try

@@ -407,6 +407,12 @@ namespace ShellCommon
 
             this.screenHeightRelation = 1;
 
+            this.backgroundPreviewWidthPixels = 320;
+
+            this.backgroundPreviewHeightPixels = 180;
+
+            this.formOpacity = 1.0;
+
             this.solidBackgroundColorChoices = new List<RGBConfig>();
         }
     }
