@@ -186,8 +186,18 @@ namespace BelviRo
             }
             if (appMoving)
             {
-                movingAppCoverPanel.moveAppIcon(e.Location);
+                movingAppCoverPanel.moveAppIcon(getLauncherMouseLocation());
             }
+        }
+
+        /// <summary>
+        /// Getter for the mouse point relative to the pressed launcher's picture box, read from the cursor:
+        /// under Mono the events' points are relative to the moving app cover once it shows
+        /// </summary>
+        /// <returns>the mouse point relative to the pressed launcher</returns>
+        private Point getLauncherMouseLocation()
+        {
+            return pressedLauncher.PointToClient(Control.MousePosition);
         }
 
         /// <summary>
@@ -200,7 +210,7 @@ namespace BelviRo
 
             if (appMoving)
             {
-                dropMovingApp(e.Location);
+                dropMovingApp(getLauncherMouseLocation());
             }
             else if (appSelectHeld)
             {
