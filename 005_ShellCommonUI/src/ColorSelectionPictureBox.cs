@@ -29,7 +29,8 @@ namespace ShellCommonUI
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
+            //ColorSelectPanel disposes its selections again when its form is disposed twice (closed, then disposed)
+            if (disposing && Image != null)
             {
                 Image.Dispose();
             }

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ShellCommon;
+using ShellCommonUI;
+using ShellUtilities;
+using Xunit;
+using Tool = BackgroundSelectTool.BackgroundSelectTool;
+
+namespace BelviRo.Tests
+{
+    public class BackgroundSelectToolTests
+    {
+        /// <summary>A tool config of two colours, and a backgrounds folder of two images and a file that is not one.</summary>
+        static void prepare()
+        {
+            DirectoryStructureUtils.validateDirectories();
+            BackgroundSelectToolConfig config = new BackgroundSelectToolConfig();
+            config.solidBackgroundColorChoices.Add(new RGBConfig(200, 0, 0));
+            config.solidBackgroundColorChoices.Add(new RGBConfig(0, 0, 200));
+            ConfigurationFileUtils.serializeBackgroundSelectToolConfig(config);
+            Ui.image(Path.Combine(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH, "green.png"), Color.Lime, 320, 200);
+            Ui.image(Path.Combine(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH, "white.png"), Color.White, 320, 200);
+            File.WriteAllText(Path.Combine(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH, "notes.txt"), "not an image");
+        }
+
+        static Tool startTool()
+        {
+            Tool tool = new Tool();
+            tool.Show();
+            Assert.True(Ui.pumpUntil(() => previews(tool).Count == 2));
+            return tool;
+        }
+
+        static List<PictureBox> previews(Tool tool)
+        {
+            return Ui.field<FlowLayoutPanel>(tool, "imageSelectPanel").Controls.Cast<PictureBox>().ToList();
+        }
+
+        static List<ColorSelectionPictureBox> colors(Tool tool)
+        {
+            return tool.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<ColorSelectionPictureBox>()).ToList();
+        }
+
+        static Color screenPixel()
+        {
+            using (Bitmap screen = ImageUtils.screenCapture())
+            {
+                return screen.GetPixel(1000, 600);
+            }
+        }
+
+        [Fact]
+        public void startShowsTheBannerTheColorsOfTheConfigAndTheImagesOfTheBackgroundsFolder()
+        {
+            Ui.run(() =>
+            {
+                prepare();
+                Tool tool = startTool();
+
+                Assert.Single(tool.Controls.OfType<CancelBannerPanel>());
+                Assert.Equal(new[] { Color.FromArgb(200, 0, 0).ToArgb(), Color.FromArgb(0, 0, 200).ToArgb() },
+                    colors(tool).Select(c => ((Bitmap)c.Image).GetPixel(c.Width / 2, c.Height / 2).ToArgb()));
+                Assert.Equal(new[] { "green.png", "white.png" }, previews(tool).Select(p => Path.GetFileName((string)p.Tag)).OrderBy(n => n));
+            });
+        }
+
+        [Fact]
+        public void cancelClosesTheToolWithNothingSaved()
+        {
+            Ui.run(() =>
+            {
+                prepare();
+                Tool tool = startTool();
+
+                Ui.raise(tool.Controls.OfType<CancelBannerPanel>().Single().Controls[0], "Click", EventArgs.Empty);
+
+                Assert.True(Ui.pumpUntil(() => tool.IsDisposed));
+                Assert.False(File.Exists(ShellConstants.SHELL_CONFIG_FILE_PATH));
+            });
+        }
+
+        [Fact]
+        public void aPickedColorOrImageIsSavedAndShownByTheRunningShellThroughThePipe()
+        {
+            Ui.run(() =>
+            {
+                prepare();
+                ShellConfig shellConfig = new ShellConfig();
+                shellConfig.backgroundConfig.rgbConfig = new RGBConfig(10, 20, 30);
+                ConfigurationFileUtils.serializeCarShellConfig(shellConfig);
+                Process shell = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviRo.exe") + "\"") { UseShellExecute = false });
+                try
+                {
+                    Assert.True(Ui.pumpUntil(() => screenPixel() == Color.FromArgb(10, 20, 30), 20000));
+
+                    Tool tool = startTool();
+                    Ui.raise(colors(tool)[1], "Click", EventArgs.Empty);
+                    Assert.IsType<WaitPanel>(tool.Controls[0]);
+                    Assert.True(Ui.pumpUntil(() => tool.IsDisposed));
+                    BackgroundConfig saved = ConfigurationFileUtils.deserializeCarShellConfig().backgroundConfig;
+                    Assert.False(saved.isImage);
+                    Assert.Equal(200, saved.rgbConfig.blue);
+                    Assert.True(Ui.pumpUntil(() => screenPixel() == Color.FromArgb(0, 0, 200)));
+
+                    tool = startTool();
+                    PictureBox green = previews(tool).Single(p => ((string)p.Tag).EndsWith("green.png"));
+                    Ui.raise(green, "Click", EventArgs.Empty);
+                    Assert.True(Ui.pumpUntil(() => tool.IsDisposed));
+                    saved = ConfigurationFileUtils.deserializeCarShellConfig().backgroundConfig;
+                    Assert.True(saved.isImage);
+                    Assert.Equal(green.Tag, saved.backgroundImagePath);
+                    Assert.True(Ui.pumpUntil(() => screenPixel() == Color.FromArgb(0, 255, 0)));
+                }
+                finally
+                {
+                    shell.Kill();
+                }
+            });
+        }
+    }
+}
