@@ -70,7 +70,7 @@ namespace BelviRo.Tests
         /// <summary>Raises a control's event through its protected On method, as Windows Forms does for the mouse.</summary>
         public static void raise(Control control, string eventName, EventArgs e)
         {
-            typeof(Control).GetMethod("On" + eventName, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null)
+            control.GetType().GetMethod("On" + eventName, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null)
                 .Invoke(control, new object[] { e });
         }
 
