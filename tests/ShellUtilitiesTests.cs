@@ -74,7 +74,7 @@ namespace BelviRo.Tests
                 Bitmap capture = ImageUtils.screenCapture();
                 Assert.Equal(Screen.PrimaryScreen.Bounds.Size, capture.Size);
                 Assert.Equal(Color.White.ToArgb(), capture.GetPixel(100, 100).ToArgb());
-                Assert.InRange(ImageUtils.screenCaptureShaded(128).GetPixel(100, 100).R, 1, 100);
+                Assert.Equal(127, ImageUtils.screenCaptureShaded(128).GetPixel(100, 100).R);
             });
         }
 

@@ -50,7 +50,7 @@ namespace ShellUtilities
 
         public static Bitmap screenCaptureShaded(int alpha)
         {
-            Brush solidBrush = new SolidBrush(Color.FromArgb(180, 0, 0, 0));
+            Brush solidBrush = new SolidBrush(Color.FromArgb(alpha, 0, 0, 0));
             Rectangle myRect = new Rectangle(0,0, Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height);
             var bmpScreenCapture = new Bitmap(
                 Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
