@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.ServiceModel;
+using System.Threading;
 using System.Windows.Forms;
 using ShellCommon;
 using ShellCommonUI;
@@ -15,6 +17,15 @@ namespace BelviRo.Tests
 {
     public class BackgroundSelectToolTests
     {
+        /// <summary>A shell whose refresh fails, so that the tool's call over the pipe returns a fault.</summary>
+        class FailingShellPipe : IShellPipe
+        {
+            public void refreshShell()
+            {
+                throw new InvalidOperationException();
+            }
+        }
+
         /// <summary>A tool config of two colours, and a backgrounds folder of two images and a file that is not one.</summary>
         static void prepare()
         {
@@ -70,6 +81,42 @@ namespace BelviRo.Tests
         }
 
         [Fact]
+        public void imagesLoadedBeforeTheToolIsShownAreAdded()
+        {
+            Ui.run(() =>
+            {
+                prepare();
+                Tool tool = new Tool();
+                Thread.Sleep(1000);
+                tool.Show();
+
+                Assert.True(Ui.pumpUntil(() => previews(tool).Count == 2));
+            });
+        }
+
+        [Fact]
+        public void closingTheToolWhileImagesLoadStopsTheLoader()
+        {
+            Ui.run(() =>
+            {
+                prepare();
+                for (int index = 0; index < 6; index++)
+                {
+                    Ui.image(Path.Combine(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH, "big" + index + ".png"), Color.Gray, 3000, 2000);
+                }
+                Tool tool = new Tool();
+                tool.Show();
+                Assert.True(Ui.pumpUntil(() => previews(tool).Count > 0));
+                Thread loader = Ui.field<Thread>(tool, "loadBackgroundsThread");
+
+                tool.Close();
+
+                Assert.True(tool.IsDisposed);
+                Assert.False(loader.IsAlive);
+            });
+        }
+
+        [Fact]
         public void cancelClosesTheToolWithNothingSaved()
         {
             Ui.run(() =>
@@ -119,6 +166,32 @@ namespace BelviRo.Tests
                 finally
                 {
                     shell.Kill();
+                }
+            });
+        }
+
+        [Fact]
+        public void aRefreshThatFailsIsShownAndTheToolCloses()
+        {
+            Ui.run(() =>
+            {
+                prepare();
+                ServiceHost failingShell = new ServiceHost(typeof(FailingShellPipe), new Uri("net.pipe://localhost/"));
+                failingShell.AddServiceEndpoint(typeof(IShellPipe), new NetNamedPipeBinding { TransferMode = TransferMode.Streamed }, "ShellPipe");
+                failingShell.Open();
+                try
+                {
+                    Tool tool = startTool();
+                    Ui.raise(colors(tool)[0], "Click", EventArgs.Empty);
+                    Form message = null;
+                    Assert.True(Ui.pumpUntil(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Shell Error")) != null));
+                    message.Invoke(new Action(message.Close));
+
+                    Assert.True(Ui.pumpUntil(() => tool.IsDisposed));
+                }
+                finally
+                {
+                    failingShell.Close();
                 }
             });
         }

@@ -48,6 +48,8 @@ namespace BackgroundSelectTool
             this.Controls.Add(solidColorSelectPanel);
             this.Controls.Add(imageSelectPanel);
             formExitRequest = false;
+            // The loading thread invokes on the form, so its window handle has to exist first
+            CreateHandle();
             loadBackgroundsThread = new Thread(loadBackgroundsThreadFunc);
             loadBackgroundsThread.Start();
         }
@@ -220,6 +222,10 @@ namespace BackgroundSelectTool
             {
                 MessageBox.Show("Could not connect to the main shell", "Shell Error", MessageBoxButtons.OK, MessageBoxIcon.Error); 
             }
+            catch (Exception ex) when (ex is CommunicationException || ex is TimeoutException)
+            {
+                MessageBox.Show(ex.ToString(), "Shell Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
 
             Invoke(new finishedShellUpdate(closeForm));
         }
@@ -255,6 +261,7 @@ namespace BackgroundSelectTool
         {
             if (disposing)
             {
+                stopBackgroundsThread();
                 Controls.Clear();
                 bannerPanel.cancelButtonClicked -= CancelButtonClick;
                 bannerPanel.Dispose();
