@@ -176,22 +176,48 @@ namespace BelviRo.Tests
             Ui.run(() =>
             {
                 prepare();
+                Action<Action> pickAndCloseTheMessage = whileRefreshing =>
+                {
+                    Tool tool = startTool();
+                    Ui.raise(colors(tool)[0], "Click", EventArgs.Empty);
+                    whileRefreshing();
+                    Form message = null;
+                    Assert.True(Ui.pumpUntil(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Shell Error")) != null));
+                    message.Invoke(new Action(message.Close));
+                    Assert.True(Ui.pumpUntil(() => tool.IsDisposed));
+                };
+
+                // A shell whose refresh throws answers with a fault
                 ServiceHost failingShell = new ServiceHost(typeof(FailingShellPipe), new Uri("net.pipe://localhost/"));
                 failingShell.AddServiceEndpoint(typeof(IShellPipe), new NetNamedPipeBinding { TransferMode = TransferMode.Streamed }, "ShellPipe");
                 failingShell.Open();
                 try
                 {
-                    Tool tool = startTool();
-                    Ui.raise(colors(tool)[0], "Click", EventArgs.Empty);
-                    Form message = null;
-                    Assert.True(Ui.pumpUntil(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Shell Error")) != null));
-                    message.Invoke(new Action(message.Close));
-
-                    Assert.True(Ui.pumpUntil(() => tool.IsDisposed));
+                    pickAndCloseTheMessage(() => { });
                 }
                 finally
                 {
                     failingShell.Close();
+                }
+
+                // A shell that is killed while it is asked breaks the connection; it shows the colour the first pick saved
+                Process shell = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviRo.exe") + "\"") { UseShellExecute = false });
+                try
+                {
+                    Assert.True(Ui.pumpUntil(() => screenPixel() == Color.FromArgb(200, 0, 0), 20000));
+                    Process.Start("kill", "-STOP " + shell.Id).WaitForExit();
+                    pickAndCloseTheMessage(() =>
+                    {
+                        Ui.pump(2000);
+                        shell.Kill();
+                    });
+                }
+                finally
+                {
+                    if (!shell.HasExited)
+                    {
+                        shell.Kill();
+                    }
                 }
             });
         }

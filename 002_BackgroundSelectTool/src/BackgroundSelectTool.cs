@@ -222,9 +222,9 @@ namespace BackgroundSelectTool
             {
                 MessageBox.Show("Could not connect to the main shell", "Shell Error", MessageBoxButtons.OK, MessageBoxIcon.Error); 
             }
-            catch (Exception ex) when (ex is CommunicationException || ex is TimeoutException)
+            catch (Exception ex) when (ex is CommunicationException || ex is TimeoutException || ex is IOException)
             {
-                MessageBox.Show(ex.ToString(), "Shell Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Could not refresh the main shell: " + ex.Message, "Shell Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             Invoke(new finishedShellUpdate(closeForm));
