@@ -47,6 +47,12 @@ namespace BelviRo.Tests
             return tool;
         }
 
+        /// <summary>Starts the shell, built beside the tests, as a program of its own.</summary>
+        static Process startShell()
+        {
+            return Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviRo.exe") + "\"") { UseShellExecute = false });
+        }
+
         static List<PictureBox> previews(Tool tool)
         {
             return Ui.field<FlowLayoutPanel>(tool, "imageSelectPanel").Controls.Cast<PictureBox>().ToList();
@@ -140,7 +146,7 @@ namespace BelviRo.Tests
                 ShellConfig shellConfig = new ShellConfig();
                 shellConfig.backgroundConfig.rgbConfig = new RGBConfig(10, 20, 30);
                 ConfigurationFileUtils.serializeCarShellConfig(shellConfig);
-                Process shell = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviRo.exe") + "\"") { UseShellExecute = false });
+                Process shell = startShell();
                 try
                 {
                     Assert.True(Ui.pumpUntil(() => screenPixel() == Color.FromArgb(10, 20, 30), 20000));
@@ -201,7 +207,7 @@ namespace BelviRo.Tests
                 }
 
                 // A shell that is killed while it is asked breaks the connection; it shows the colour the first pick saved
-                Process shell = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelviRo.exe") + "\"") { UseShellExecute = false });
+                Process shell = startShell();
                 try
                 {
                     Assert.True(Ui.pumpUntil(() => screenPixel() == Color.FromArgb(200, 0, 0), 20000));
