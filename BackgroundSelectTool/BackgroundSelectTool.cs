@@ -80,7 +80,7 @@ namespace BackgroundSelectTool
             
             // The images that will be in the select list are the backgrounds that
             // are available on the CarShell's hard drive
-            numBackgroundImages = Directory.GetFiles(@"C:\BelviRo\backgrounds\").Length;
+            numBackgroundImages = Directory.GetFiles(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH).Length;
 
             // The flow panel wraps around when adding to it, so we have to be careful
             // that are image size list does not get too big in either direction
@@ -115,7 +115,7 @@ namespace BackgroundSelectTool
             // scaled to the desired size. The user is able to immediately interface
             // with the form and can use the other image options before the entire 
             // thread is done executing
-            string[] backgroundsImagePaths = Directory.GetFiles(@"C:\BelviRo\backgrounds\");
+            string[] backgroundsImagePaths = Directory.GetFiles(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH);
             System.Drawing.Image nextImage = null;
             PictureBox nextBackground = null;
             int numImagesLoaded = 0;
@@ -204,7 +204,7 @@ namespace BackgroundSelectTool
             ShellUtilities.ConfigurationFileUtils.serializeCarShellConfig(shellConfig);
             ChannelFactory<IShellPipe> pipeFactory = new ChannelFactory<IShellPipe>(
                             new NetNamedPipeBinding() { TransferMode = TransferMode.Streamed },
-                            new EndpointAddress("net.pipe://localhost/ShellPipe"));
+                            new EndpointAddress(ShellConstants.SHELL_NET_PIPE_URL));
             
             try
             {

@@ -39,7 +39,7 @@ namespace BelviRo
             //add a label showing the version of the release
             this.versionLabel = new Label();
             this.versionLabel.Font = new Font(segoeUILightFont.getFontFamily(),32);
-            this.versionLabel.Text = "BelviRo Beta Evaluation 0.99.95";
+            this.versionLabel.Text = ShellConstants.SHELL_VERSION;
 
             this.versionLabel.Size = new Size(this.Width, 100);
             this.versionLabel.Location = new System.Drawing.Point(0, 0);
@@ -52,8 +52,7 @@ namespace BelviRo
             //add a label with the usage notice of the release
             this.nonComercialUseLabel = new Label();
             this.nonComercialUseLabel.Font = new Font(segoeUILightFont.getFontFamily(), 18);
-            this.nonComercialUseLabel.Text = "This beta release is for personal/evaluation use only and may not be used for commercial purposes. Please " +
-                "review the accompanying license agreement for more details.";
+            this.nonComercialUseLabel.Text = ShellConstants.SHELL_DISCLAIMER;
             this.nonComercialUseLabel.Size = new Size(this.Width - this.Width/4, 100);
             this.nonComercialUseLabel.Location = new System.Drawing.Point(this.Width/8,this.Height / 2 - 50);
             this.nonComercialUseLabel.ForeColor = Color.White;

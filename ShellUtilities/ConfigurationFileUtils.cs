@@ -9,9 +9,9 @@ namespace ShellUtilities
     {
         public static ShellConfig deserializeCarShellConfig()
         {
-            if (!File.Exists(@"C:\BelviRo\config\BelviRo.config.xml"))
+            if (!File.Exists(ShellConstants.SHELL_CONFIG_FILE_PATH))
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\BelviRo.config.xml", FileMode.Create))
+                using (FileStream fStream = new FileStream(ShellConstants.SHELL_CONFIG_FILE_PATH, FileMode.Create))
                 {
                     var serializer = new XmlSerializer(typeof(ShellConfig));
                     ShellConfig defaultConfig = new ShellConfig();
@@ -21,7 +21,7 @@ namespace ShellUtilities
             }
             else
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\BelviRo.config.xml", FileMode.Open))
+                using (FileStream fStream = new FileStream(ShellConstants.SHELL_CONFIG_FILE_PATH, FileMode.Open))
                 {
                     XmlSerializer deserializer = new XmlSerializer(typeof(ShellConfig));
                     ShellConfig config = (ShellConfig) deserializer.Deserialize(fStream);
@@ -32,7 +32,7 @@ namespace ShellUtilities
 
         public static bool serializeCarShellConfig(ShellConfig config)
         {
-            using (FileStream fStream = new FileStream(@"C:\BelviRo\config\BelviRo.config.xml", FileMode.Create))
+            using (FileStream fStream = new FileStream(ShellConstants.SHELL_CONFIG_FILE_PATH, FileMode.Create))
             {
                 var serializer = new XmlSerializer(typeof(ShellConfig));
                 serializer.Serialize(fStream, config);
@@ -42,9 +42,9 @@ namespace ShellUtilities
 
         public static ShellAppearanceToolConfig deserializeShellAppearanceToolConfig()
         {
-            if (!File.Exists(@"C:\BelviRo\config\ShellAppearanceTool.config.xml"))
+            if (!File.Exists(ShellConstants.SHELL_APPEARANCE_TOOL_CONFIG_FILE_PATH))
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\ShellAppearanceTool.config.xml", FileMode.Create))
+                using (FileStream fStream = new FileStream(ShellConstants.SHELL_APPEARANCE_TOOL_CONFIG_FILE_PATH, FileMode.Create))
                 {
                     var serializer = new XmlSerializer(typeof(ShellAppearanceToolConfig));
                     ShellAppearanceToolConfig defaultConfig = new ShellAppearanceToolConfig();
@@ -54,7 +54,7 @@ namespace ShellUtilities
             }
             else
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\ShellAppearanceTool.config.xml", FileMode.Open))
+                using (FileStream fStream = new FileStream(ShellConstants.SHELL_APPEARANCE_TOOL_CONFIG_FILE_PATH, FileMode.Open))
                 {
                     XmlSerializer deserializer = new XmlSerializer(typeof(ShellAppearanceToolConfig));
                     ShellAppearanceToolConfig config = (ShellAppearanceToolConfig)deserializer.Deserialize(fStream);
@@ -65,7 +65,7 @@ namespace ShellUtilities
 
         public static bool serializeShellAppearanceToolConfig(ShellAppearanceToolConfig config)
         {
-            using (FileStream fStream = new FileStream(@"C:\BelviRo\config\ShellAppearanceTool.config.xml", FileMode.Create))
+            using (FileStream fStream = new FileStream(ShellConstants.SHELL_APPEARANCE_TOOL_CONFIG_FILE_PATH, FileMode.Create))
             {
                 var serializer = new XmlSerializer(typeof(ShellAppearanceToolConfig));
                 serializer.Serialize(fStream, config);
@@ -75,9 +75,9 @@ namespace ShellUtilities
 
         public static BackgroundSelectToolConfig deserializeBackgroundSelectToolConfig()
         {
-            if (!File.Exists(@"C:\BelviRo\config\BackgroundSelectTool.config.xml"))
+            if (!File.Exists(ShellConstants.BACKGROUND_SELECT_TOOL_CONFIG_FILE_PATH))
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\BackgroundSelectTool.config.xml", FileMode.Create))
+                using (FileStream fStream = new FileStream(ShellConstants.BACKGROUND_SELECT_TOOL_CONFIG_FILE_PATH, FileMode.Create))
                 {
                     var serializer = new XmlSerializer(typeof(BackgroundSelectToolConfig));
                     BackgroundSelectToolConfig defaultConfig = new BackgroundSelectToolConfig();
@@ -87,7 +87,7 @@ namespace ShellUtilities
             }
             else
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\BackgroundSelectTool.config.xml", FileMode.Open))
+                using (FileStream fStream = new FileStream(ShellConstants.BACKGROUND_SELECT_TOOL_CONFIG_FILE_PATH, FileMode.Open))
                 {
                     XmlSerializer deserializer = new XmlSerializer(typeof(BackgroundSelectToolConfig));
                     BackgroundSelectToolConfig config = (BackgroundSelectToolConfig)deserializer.Deserialize(fStream);
@@ -98,7 +98,7 @@ namespace ShellUtilities
 
         public static bool serializeBackgroundSelectToolConfig(BackgroundSelectToolConfig config)
         {
-            using (FileStream fStream = new FileStream(@"C:\BelviRo\config\BackgroundSelectTool.config.xml", FileMode.Create))
+            using (FileStream fStream = new FileStream(ShellConstants.BACKGROUND_SELECT_TOOL_CONFIG_FILE_PATH, FileMode.Create))
             {
                 var serializer = new XmlSerializer(typeof(BackgroundSelectToolConfig));
                 serializer.Serialize(fStream, config);
@@ -108,9 +108,9 @@ namespace ShellUtilities
 
         public static AppLauncherToolConfig deserializeAppLauncherToolConfig()
         {
-            if (!File.Exists(@"C:\BelviRo\config\AppLauncherTool.config.xml"))
+            if (!File.Exists(ShellConstants.APP_LAUNCHER_TOOL_CONFIG_FILE_PATH))
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\AppLauncherTool.config.xml", FileMode.Create))
+                using (FileStream fStream = new FileStream(ShellConstants.APP_LAUNCHER_TOOL_CONFIG_FILE_PATH, FileMode.Create))
                 {
                     var serializer = new XmlSerializer(typeof(AppLauncherToolConfig));
                     AppLauncherToolConfig defaultConfig = new AppLauncherToolConfig();
@@ -120,7 +120,7 @@ namespace ShellUtilities
             }
             else
             {
-                using (FileStream fStream = new FileStream(@"C:\BelviRo\config\AppLauncherTool.config.xml", FileMode.Open))
+                using (FileStream fStream = new FileStream(ShellConstants.APP_LAUNCHER_TOOL_CONFIG_FILE_PATH, FileMode.Open))
                 {
                     XmlSerializer deserializer = new XmlSerializer(typeof(AppLauncherToolConfig));
                     AppLauncherToolConfig config = (AppLauncherToolConfig)deserializer.Deserialize(fStream);
@@ -131,7 +131,7 @@ namespace ShellUtilities
 
         public static bool serializeAppLauncherToolConfig(AppLauncherToolConfig config)
         {
-            using (FileStream fStream = new FileStream(@"C:\BelviRo\config\AppLauncherTool.config.xml", FileMode.Create))
+            using (FileStream fStream = new FileStream(ShellConstants.APP_LAUNCHER_TOOL_CONFIG_FILE_PATH, FileMode.Create))
             {
                 var serializer = new XmlSerializer(typeof(AppLauncherToolConfig));
                 serializer.Serialize(fStream, config);

@@ -7,12 +7,12 @@ namespace ShellUtilities
     {
         public static void validateDirectories()
         {
-            if (!Directory.Exists(@"C:\BelviRo\config\"))
-                Directory.CreateDirectory(@"C:\BelviRo\config\");
-            if (!Directory.Exists(@"C:\BelviRo\backgrounds\"))
-                Directory.CreateDirectory(@"C:\BelviRo\backgrounds\");
-            if (!Directory.Exists(@"C:\BelviRo\themes\"))
-                Directory.CreateDirectory(@"C:\BelviRo\themes\");
+            if (!Directory.Exists(ShellConstants.SHELL_CONFIG_FOLDER_PATH))
+                Directory.CreateDirectory(ShellConstants.SHELL_CONFIG_FOLDER_PATH);
+            if (!Directory.Exists(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH))
+                Directory.CreateDirectory(ShellConstants.SHELL_BACKGROUNDS_FOLDER_PATH);
+            if (!Directory.Exists(ShellConstants.SHELL_THEMES_FOLDER_PATH))
+                Directory.CreateDirectory(ShellConstants.SHELL_THEMES_FOLDER_PATH);
         }
     }
 }
