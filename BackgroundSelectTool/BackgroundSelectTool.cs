@@ -64,8 +64,8 @@ namespace BackgroundSelectTool
         {
             // This creates the selections that the user can click that will make
             // select a single color for their background
-            Size selectPickerPanel = new Size(Size.Width, bannerPanelSize.Height - bannerPanelSize.Height / 3);
-            solidColorSelectPanel = new ColorSelectPanel(selectPickerPanel, padding, configuration.solidBackgroundColorChoices);
+            Size selectPickerPanelSize = new Size(Size.Width, bannerPanelSize.Height - bannerPanelSize.Height / 3);
+            solidColorSelectPanel = new ColorSelectPanel(selectPickerPanelSize, padding, configuration.solidBackgroundColorChoices);
 
             solidColorSelectPanelSize = solidColorSelectPanel.Size;
             // The x position offset is used to center the panel in the middle

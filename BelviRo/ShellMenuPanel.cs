@@ -186,7 +186,7 @@ namespace BelviRo
             {
                 //Initialize the menu item.
                 menuItem = new ShellMenuItem(menuItemConfig, menuItemWidth, menuItemHeight, index);
-                menuItem.Click += new EventHandler(menuItemClick); ;
+                menuItem.Click += new EventHandler(menuItemClick);
 
                 //add the menu item to the table layout panel
                 this.tableLayoutPanel.Controls.Add(menuItem);
